@@ -38,14 +38,15 @@ sealed class GameWindow : Form {
         content.RowStyles.Add(new RowStyle(SizeType.Absolute,154));
         // Controls are first docked directly to the form, then moved into a single-column table.
         // The rows are title 110px, location 38px, story filling the remainder, and input area
-        // 154px. Bringing side to the front keeps the right-hand panel docked outside the table.
+        // 154px. Bringing the table to the front docks it last, so it fills only what the
+        // right-hand panel leaves.
         Controls.Remove(title); Controls.Remove(location); Controls.Remove(story); Controls.Remove(bottom);
         title.Dock=DockStyle.Fill; title.AutoEllipsis=false; title.Font=new("Segoe UI",17,FontStyle.Bold); title.Padding=new(8,8,8,8);
         location.Dock=DockStyle.Fill; location.Padding=new(12,4,0,0);
         story.Dock=DockStyle.Fill; story.Margin=new(10,4,10,4);
         bottom.Dock=DockStyle.Fill;
         content.Controls.Add(title,0,0); content.Controls.Add(location,0,1); content.Controls.Add(story,0,2); content.Controls.Add(bottom,0,3);
-        Controls.Add(content); side.BringToFront();
+        Controls.Add(content); content.BringToFront();
         Shown+=(_,__)=>{PlayEngine();Intro();}; FormClosed += (_,__)=>sound?.Dispose();
     }
     Button Button(string text, Action action){var b=new Button{Text=text,Width=110,Height=35,FlatStyle=FlatStyle.Flat,BackColor=orange,ForeColor=Color.Black,Font=new("Segoe UI",9,FontStyle.Bold)};b.Click+=(_,__)=>action();return b;}
