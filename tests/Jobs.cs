@@ -2,10 +2,10 @@ using System; using System.Drawing; using System.IO; using System.Linq; using Sy
 namespace DorriRio.Tests;
 /// <summary>One test for each job of the game, played through the real window.</summary>
 public class Jobs {
-    internal static readonly string[] Basic = { "LOOK", "STATUS", "HELP", "SAVE", "LOAD", "ENGINE" };
+    static readonly string[] Basic = { "LOOK", "STATUS", "HELP", "SAVE", "LOAD", "ENGINE" };
     [Fact] public void Start() {
         using var w = Play.Open();
-        Assert.StartsWith("JACE'S RACE TO McLAREN", Play.Find<Label>(w, l => l.Text.StartsWith("JACE")).Text);
+        Assert.Contains(Play.All<Label>(w), l => l.Text.StartsWith("JACE'S RACE TO McLAREN"));
         Assert.Equal("GARAGE", Play.Place(w));
         Assert.StartsWith("THE GARAGE — DAY ONE", Play.Story(w));
         Assert.StartsWith("DAY 1\n", Play.Stats(w));
