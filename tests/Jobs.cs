@@ -26,7 +26,10 @@ public class Jobs {
         typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)!.Invoke(box, new object[] { new KeyEventArgs(Keys.Enter) });
         Assert.Contains("Tools cover every surface.", Play.Story(w));
         Assert.Equal(new[] { "WORK", "REPAIR", "UPGRADE", "W" }.Concat(Basic), Play.Buttons(w));
-        foreach (var (step, place) in new[] { ("W", "GARAGE"), ("N", "GYM"), ("SOUTH", "GARAGE"), ("WEST", "CIRCUIT"), ("W", "PADDOCK"), ("NORTH", "SPONSOR OFFICE"), ("S", "PADDOCK"), ("EAST", "CIRCUIT"), ("E", "GARAGE") }) { Play.Type(w, step); Assert.Equal(place, Play.Place(w)); }
+        var shown = Play.All<Button>(Play.Find<FlowLayoutPanel>(w)).ToArray();
+        shown.First(b => b.Text == "W").PerformClick();
+        Assert.All(shown, b => Assert.True(b.IsDisposed, b.Text));
+        foreach (var (step, place) in new[] { ("N", "GYM"), ("SOUTH", "GARAGE"), ("WEST", "CIRCUIT"), ("W", "PADDOCK"), ("NORTH", "SPONSOR OFFICE"), ("S", "PADDOCK"), ("EAST", "CIRCUIT"), ("E", "GARAGE") }) { Play.Type(w, step); Assert.Equal(place, Play.Place(w)); }
         Assert.Contains("You cannot travel that way from here.", Play.Type(w, "S"));
         Assert.Contains("The battered race car", Play.Type(w, "LOOK"));
         Assert.Equal("GARAGE", Play.Place(w));
