@@ -17,7 +17,7 @@ sealed class GameWindow : Form {
         var side=new Panel{Dock=DockStyle.Right,Width=295,Padding=new(14),BackColor=Color.FromArgb(29,33,42)}; Controls.Add(side);
         stats.Dock=DockStyle.Bottom;stats.Height=245;stats.Font=new("Consolas",10); stats.ForeColor=Color.White;side.Controls.Add(stats);
         portrait.Dock=DockStyle.Fill;portrait.SizeMode=PictureBoxSizeMode.Zoom;side.Controls.Add(portrait);
-        var icon2=Path.Combine(AppContext.BaseDirectory,"Jace_icon_preview.png"); if(File.Exists(icon2)) portrait.Image=Image.FromFile(icon2);
+        var preview=Path.Combine(AppContext.BaseDirectory,"Jace_icon_preview.png"); if(File.Exists(preview)) portrait.Image=Image.FromFile(preview);
 
         var bottom=new Panel{Dock=DockStyle.Bottom,Height=142,Padding=new(10)}; Controls.Add(bottom);
         var inputRow=new Panel{Dock=DockStyle.Bottom,Height=43}; bottom.Controls.Add(inputRow);
