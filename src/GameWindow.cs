@@ -66,9 +66,9 @@ sealed class GameWindow : Form {
         // Hospital state replaces all location buttons with WAIT. An unknown location, including
         // Hospital once discharged, gets no location-specific buttons.
         var basic=new[]{"LOOK","STATUS","HELP","SAVE","LOAD","ENGINE"};var specific=c.Hospital?new[]{"WAIT"}:c.Location switch{"Garage"=>new[]{"E","N","W","REST"},"Workshop"=>new[]{"WORK","REPAIR","UPGRADE","W"},"Gym"=>new[]{"TRAIN","REST","S"},"Circuit"=>new[]{"RACE","E","W"},"Paddock"=>new[]{"TALK TO SCOUT","INVITATION","AUDITION","E","N"},"Sponsor Office"=>new[]{"SPONSOR","S"},_=>System.Array.Empty<string>()};
-        // The label is copied into a local variable so each button's closure keeps its own
-        // command. Labels longer than 10 characters, such as TALK TO SCOUT, get wider buttons.
-        foreach(var label in specific.Concat(basic)){string captured=label;var b=Button(label,()=>Execute(captured));b.Width=label.Length>10?140:95;actions.Controls.Add(b);}    }
+        // Each button's closure runs its own label as the command. Labels longer than 10
+        // characters, such as TALK TO SCOUT, get wider buttons.
+        foreach(var label in specific.Concat(basic)){var b=Button(label,()=>Execute(label));b.Width=label.Length>10?140:95;actions.Controls.Add(b);}    }
 
     void Day(){c.Day++;
         // Recovery counts down once per day. Discharge forces fitness to 45, so the ordinary daily
