@@ -94,7 +94,7 @@ sealed class GameWindow : Form {
         if(cmd=="TROPHIES"||cmd=="AWARDS"){Print($"Jace has earned {c.Trophies} podium trophies. Every one represents hard work.");return;}
         if(cmd=="LOOK"||cmd=="L"){Look();return;}
         // WAIT is handled before the hospital guard so it stays usable while hospitalised. After
-        // discharge, the next WAIT moves Jace from Hospital back to Garage. Elsewhere WAIT just
+        // discharge, that same WAIT moves Jace from Hospital back to Garage. Elsewhere WAIT just
         // advances the day.
         if(cmd=="WAIT"){Day();if(c.Hospital)Print($"Another hospital day passes. {c.Recovery} days remain.");else if(c.Location=="Hospital"){c.Location="Garage";Print("Jace returns home to the garage. The comeback begins.");}else Print("A day passes. Jace studies his racing notes.");return;}
         // Every command below this line is blocked while Hospital is set. Only the informational
